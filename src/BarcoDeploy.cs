@@ -82,40 +82,35 @@ public class BarcoDeploy : MonoBehaviour
 
     void Fbarco1()
     {   
-        Instantiate(barcoM1, transform.position, Quaternion.identity);
-        barcoM1.GetComponent<Selecionado>().moveSpeed = barco1Movespeed;
+        Instantiate(barcoM1, transform.position, Quaternion.identity).GetComponent<Selecionado>().moveSpeed = barco1Movespeed;
         barco1Count++;
         stageControl.SpawnedBoat();
     }
  
     void Fbarco2()
     {   
-        Instantiate(barcoM2, transform.position, Quaternion.identity);
-        barcoM2.GetComponent<Selecionado>().moveSpeed = barco2Movespeed;
+        Instantiate(barcoM2, transform.position, Quaternion.identity).GetComponent<Selecionado>().moveSpeed = barco2Movespeed;
         barco2Count++;
         stageControl.SpawnedBoat();
     }
 
     void Fcruzeiro()
     {   
-        Instantiate(cruzeiroM, transform.position, Quaternion.identity);
-        cruzeiroM.GetComponent<Selecionado>().moveSpeed = cruzeiroMovespeed;
+        Instantiate(cruzeiroM, transform.position, Quaternion.identity).GetComponent<Selecionado>().moveSpeed = cruzeiroMovespeed;
         cruzeiroCount++;
         stageControl.SpawnedBoat();
     }
  
     void Fveleiro()
     {   
-        Instantiate(veleiroM, transform.position, Quaternion.identity);
-        veleiroM.GetComponent<Selecionado>().moveSpeed = veleiroMovespeed;
+        Instantiate(veleiroM, transform.position, Quaternion.identity).GetComponent<Selecionado>().moveSpeed = veleiroMovespeed;
         veleiroCount++;
         stageControl.SpawnedBoat();
     }
 
     void Fpirata()
     {   
-        Instantiate(pirataM, transform.position, Quaternion.identity);
-        pirataM.GetComponent<Selecionado>().moveSpeed = pirataMovespeed;
+        Instantiate(pirataM, transform.position, Quaternion.identity).GetComponent<Selecionado>().moveSpeed = pirataMovespeed;
         pirataCount++;
         stageControl.SpawnedBoat();
     }

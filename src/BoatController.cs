@@ -106,8 +106,6 @@ public class BoatController : MonoBehaviour
             
             gameObject.GetComponent<Selecionado>().grava = false;
             gameObject.GetComponent<Selecionado>().terminou = true;
-            gameObject.GetComponent<Selecionado>().dir =  -col.gameObject.GetComponent<Selecionado>().dir ;
-            gameObject.GetComponent<Selecionado>().dirRandom =  -col.gameObject.GetComponent<Selecionado>().dirRandom ;
         }
         
         if (col.gameObject.CompareTag("Rock"))

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TentacleController : MonoBehaviour
+{
+    public void GotBoat()
+    {
+        GetComponent<AudioSource>().Play();
+    }
+}
