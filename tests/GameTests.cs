@@ -187,10 +187,10 @@ public class GameTests
         var boat = Boat().GetComponent<BoatController>();
         var source = boat.GetComponent<AudioSource>();
         Engine.Step();
-        foreach (var (sound, clip) in new[] { ("Selected", "selected"), ("LetGo", "let go"), ("Docked", "docked"), ("DangerZone", "danger zone") })
+        foreach (var sound in new[] { "Selected", "LetGo", "Docked", "DangerZone" })
         {
             boat.PlayFeedbackSound(sound);
-            Assert.Equal((clip, true), (source.clip.name, source.isPlaying));
+            Assert.Equal((sound, true), (source.clip.name, source.isPlaying));
         }
         Assert.True(source.loop);
     }

@@ -1,6 +1,5 @@
-// The example that stands in for Unity's scenes and engine loop: it builds the menu and stage one in code, as their
-// scenes hold them, runs frames through the engine stand-in in stubs/, plays a scripted player and delivers the
-// physics contacts with SendMessage. What it prints of the game comes from the scripts.
+// The example that stands in for Unity's scenes and engine loop: it builds the scenes' objects in code, runs frames through
+// the stand-in in stubs/, plays a scripted player and delivers the contacts. What it prints of the game comes from the scripts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -133,7 +132,7 @@ public static class Scenes
         (route.dirRandom, route.isFast, route.waypoint) = (heading, fast, new Vector3[100]);
         var control = boat.AddComponent<BoatController>();
         control.soundEffect = Clips("idle", "crash boat", "tentacle", "whirlpool", "crash rock");
-        control.feedbackSoundEffect = Clips("selected", "let go", "docked", "danger zone");
+        control.feedbackSoundEffect = Clips("Selected", "LetGo", "Docked", "DangerZone");
         control.trapCD = 1;
         return boat;
     }
