@@ -13,8 +13,7 @@ public class AudioVolumeController : MonoBehaviour
 
     private void Awake()
     {
-        int etiqueta = FindObjectsOfType<AudioVolumeController>().Length;
-        if (etiqueta != 1)
+        if (FindObjectsOfType<AudioVolumeController>().Length != 1)
         {
             Destroy(this.gameObject);
         }

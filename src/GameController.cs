@@ -13,8 +13,7 @@ public class GameController : MonoBehaviour
     
     void Awake()
     {
-        int etiqueta = FindObjectsOfType<GameController>().Length;
-        if (etiqueta != 1)
+        if (FindObjectsOfType<GameController>().Length != 1)
         {
             Destroy(this.gameObject);
         }
