@@ -8,11 +8,6 @@ public class GetClick : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        mousePos2D = new Vector2(mousePos.x, mousePos.y);
-        RaycastHit2D detec = Physics2D.Raycast(mousePos2D, Vector2.zero);
-
-
         if(Input.GetMouseButtonDown(0))
         {
              mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -26,7 +21,7 @@ public class GetClick : MonoBehaviour
                 
                 if(detect.collider.CompareTag("BoatSelector") && detect.transform.GetComponentInParent<BoatController>().isClickable)
                 {   
-                    detec.transform.GetComponentInParent<Selecionado>().desenhando = true;
+                    detect.transform.GetComponentInParent<Selecionado>().desenhando = true;
                     barco = detect.transform.gameObject;
                     barco.GetComponentInParent<Selecionado>().Parou();
                     barco.GetComponentInParent<Selecionado>().grava = true;
