@@ -177,7 +177,7 @@ public class BoatController : MonoBehaviour
         float time = 0f;
         while (time < Random.Range(2f, 4f))
         {
-            time += 1 * Time.deltaTime;
+            time += Time.deltaTime;
             yield return new WaitForSeconds(0f);
         }
         transform.SetParent(null);

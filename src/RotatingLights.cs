@@ -10,7 +10,7 @@ public class RotatingLights : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        axis = new Vector3(0.0f, 0.0f, 1.0f);
+        axis = Vector3.forward;
        
         
         if(isDualLight)

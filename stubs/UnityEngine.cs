@@ -325,6 +325,7 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z = 0) => (this.x, this.y, this.z) = (x, y, z);
         public static Vector3 zero => default;
+        public static Vector3 forward => new(0, 0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude < 1e-5f ? zero : this * (1 / magnitude);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
