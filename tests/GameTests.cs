@@ -1,4 +1,4 @@
-// The jobs of shared/JOBS.md, run through the stand-in in stubs/; its state is static, so they run one at a time.
+// The game's jobs, run through the stand-in in stubs/; its state is static, so they run one at a time.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
